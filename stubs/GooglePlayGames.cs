@@ -52,7 +52,7 @@ namespace GooglePlayGames
         public void ShowLeaderboardUI(string board)
         {
             var scores = boards.ContainsKey(board) ? boards[board].OrderByDescending(s => s) : Enumerable.Empty<long>();
-            Console.WriteLine("leaderboard " + board + ": " + string.Join(", ", scores));
+            Console.WriteLine("leaderboard " + board + ": " + (scores.Any() ? string.Join(", ", scores) : "no scores"));
         }
     }
 }

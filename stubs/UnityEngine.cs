@@ -137,8 +137,7 @@ namespace UnityEngine
 
     public static class Input
     {
-        public static bool held;                // host: the screen is touched
-        internal static bool down;
+        public static bool held, down;          // host: the screen is touched, and touched this frame
         public static Vector3 mousePosition;
         public static HashSet<KeyCode> keys = new HashSet<KeyCode>();   // host: keys held
         public static bool GetKey(KeyCode key) => keys.Contains(key);
@@ -216,6 +215,7 @@ namespace UnityEngine
     {
         internal class Routine { public MonoBehaviour owner; public IEnumerator body; public double until; public bool real; public int frame; }
         public static string scene;
+        public static bool fresh;               // the open scene has had no frame yet
         internal static List<GameObject> roots = new List<GameObject>();
         internal static List<GameObject> doomed = new List<GameObject>();
         internal static List<Routine> routines = new List<Routine>();
@@ -223,12 +223,12 @@ namespace UnityEngine
         static Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         static double realTime, gameTime;
         static int frame;
-        static bool heldBefore;
 
         public static void Register(string name, Action build) => scenes[name] = build;
         public static void Load(string name)   // builds the scene; Awake comes on the next frame
         {
             scene = name;
+            fresh = true;
             scenes[name]();
         }
         public static GameObject Prefab(GameObject original)   // kept out of the open scene
@@ -243,11 +243,10 @@ namespace UnityEngine
         public static void Frame(float seconds)
         {
             frame++;
+            fresh = false;
             Time.deltaTime = seconds * Time.timeScale;
             realTime += seconds;
             gameTime += Time.deltaTime;
-            Input.down = Input.held && !heldBefore;
-            heldBefore = Input.held;
             for (bool more = true; more;)
             {
                 more = false;
@@ -280,7 +279,7 @@ namespace UnityEngine
             next = scene = null;
             realTime = gameTime = 0;
             Time.timeScale = 1;
-            Input.held = heldBefore = false;
+            Input.held = Input.down = false;
             Input.keys.Clear();
             Application.hasQuit = false;
         }
