@@ -169,8 +169,8 @@ public class gameController : MonoBehaviour
 
     void Update() //updating frame by frame all the logics and series of action  
     {
-        // GetKey is true every frame the key is held, so this reapplies each frame. isLocked stops
-        // scoreManager from scheduling its next tick.
+        // GetKey is true every frame the key is held, so this reapplies each frame. isLocked makes
+        // scoreManager skip its ticks.
         if (Input.GetKey(KeyCode.Escape) && isGameOver == false)
         {
             pausePanel.SetActive(true);
@@ -345,8 +345,8 @@ public class gameController : MonoBehaviour
         }
     }
     /// <summary>
-    /// Adds 1 point every 2 real seconds, so 60 unlocked seconds give 30 points. The chain ends the
-    /// first time it sees isLocked and must be started again, as continueAllowed does.
+    /// Adds 1 point every 2 real seconds, so 60 unlocked seconds give 30 points. One chain runs
+    /// through the whole round and skips the ticks that fall while isLocked is set.
     /// </summary>
     IEnumerator scoreManager()
     {
@@ -355,12 +355,8 @@ public class gameController : MonoBehaviour
         {
             scoreValue++;
             score.text = scoreValue.ToString();
-            StartCoroutine(scoreManager());
         }
-        else
-        {
-            yield return null;          
-        }
+        StartCoroutine(scoreManager());
     }
     void finalGameOver()
     {
@@ -436,8 +432,7 @@ public class gameController : MonoBehaviour
     }     // setting the ads and used for continuing after ads
     /// <summary>
     /// Only one continue per round, since adsOption stays false. Clearing isGameOver and isLocked
-    /// arms the game-over check again. scoreManager is restarted because its chain ended at the
-    /// lock.
+    /// arms the game-over check again and lets scoreManager count again.
     /// </summary>
     void continueAllowed()          //used to continue ads after it 
     {
@@ -446,7 +441,6 @@ public class gameController : MonoBehaviour
         isLocked = false;
         adsWatched = false;
         gameOverPanel.SetActive(false);
-        StartCoroutine(scoreManager());
         Time.timeScale = 1.75f;
         boatControl.reset = true;
         sound.Play();
