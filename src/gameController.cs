@@ -443,7 +443,7 @@ public class gameController : MonoBehaviour
         gameOverPanel.SetActive(false);
         Time.timeScale = 1.75f;
         boatControl.reset = true;
-        sound.Play();
+        if (PlayerPrefs.GetInt("sound", 0) == 0) sound.Play();     //the music stays off when "sound" is off
     }
 
 }
