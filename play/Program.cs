@@ -67,8 +67,7 @@ public static class host
         {
             var m = script.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly, Type.EmptyTypes);
             if (m == null) continue;
-            try { m.Invoke(script, null); }
-            catch (TargetInvocationException e) { Console.Error.WriteLine("exception in " + method + ": " + e.InnerException); }
+            script.gameObject.SendMessage(method);      // the engine's call, which logs what the method throws
             frames(step);
             return;
         }
@@ -88,7 +87,7 @@ public static class host
     static void hit(string kind)                // the physics: the boat touches one shown object of that kind
     {
         var boat = GameObject.FindGameObjectWithTag("boat");
-        var other = Engine.all().FirstOrDefault(g => g.tag == kind && g.activeInHierarchy && g.transform.GetChild(0).gameObject.activeSelf);
+        var other = Engine.all().FirstOrDefault(g => g.tag == kind && shown(g));
         if (boat == null || other == null)
         {
             Console.WriteLine("no " + kind + " is shown");
@@ -108,12 +107,14 @@ public static class host
         }
     }
 
+    static bool shown(GameObject g) => g.activeInHierarchy && (g.transform.childCount == 0 || g.transform.GetChild(0).gameObject.activeSelf);   // with its body, if it has one
+
     static void render()                        // the renderer: a shown object inside the screen is visible
     {
         foreach (var g in Engine.all().Where(g => g.GetComponent<rocks>() != null || g.GetComponent<Missile>() != null))
         {
             var p = g.transform.position;
-            bool now = g.activeInHierarchy && (g.transform.childCount == 0 || g.transform.GetChild(0).gameObject.activeSelf) && Math.Abs(p.x) <= 3 && Math.Abs(p.y) <= 5;
+            bool now = shown(g) && Math.Abs(p.x) <= 3 && Math.Abs(p.y) <= 5;
             if (now != visible.GetValueOrDefault(g)) g.SendMessage(now ? "OnBecameVisible" : "OnBecameInvisible");
             visible[g] = now;
         }
@@ -122,16 +123,16 @@ public static class host
     public static void screen()
     {
         Console.WriteLine($"== scene {Engine.scene}, time scale {Time.timeScale}");
-        var shown = new List<string>();
+        var names = new List<string>();
         foreach (var g in Engine.all().Where(g => g.activeInHierarchy))
         {
             if (g.GetComponent<Text>() != null) Console.WriteLine(g.name + ": " + g.GetComponent<Text>().text);
             if (g.GetComponent<Image>() != null) Console.WriteLine("sound icon: " + g.GetComponent<Image>().sprite?.name);
             if (g.GetComponent<AudioSource>() != null) Console.WriteLine("music: " + (g.GetComponent<AudioSource>().isPlaying ? "playing" : "off"));
-            if (ui.Contains(g)) shown.Add(g.tag == "boat" ? $"{g.name} at x {g.transform.position.x:0.00}" : g.name);
+            if (ui.Contains(g)) names.Add(g.tag == "boat" ? $"{g.name} at x {g.transform.position.x:0.00}" : g.name);
         }
-        Console.WriteLine("shown: " + string.Join(", ", shown));
-        var pooled = new[] { "missile", "rock", "powerup" }.Select(k => $"{k}s {Engine.all().Count(g => g.tag == k && g.activeInHierarchy && g.transform.GetChild(0).gameObject.activeSelf)}");
+        Console.WriteLine("shown: " + string.Join(", ", names));
+        var pooled = new[] { "missile", "rock", "powerup" }.Select(k => $"{k}s {Engine.all().Count(g => g.tag == k && shown(g))}");
         if (Engine.scene == "1") Console.WriteLine("in play: " + string.Join(", ", pooled));
     }
 

@@ -253,7 +253,7 @@ namespace UnityEngine
             }
             foreach (var b in behaviours())
             {
-                if (b.started && b.gameObject.activeInHierarchy) call(b, "Update");
+                if (b.gameObject.activeInHierarchy) call(b, "Update");   // not switched off by an earlier Update
             }
             foreach (var r in routines.ToList())
             {
