@@ -49,8 +49,6 @@ public class leaderBoardController : MonoBehaviour
             PlayGamesPlatform.Instance.ShowLeaderboardUI(leaderBoardScore);		
         }
     }
-    static System.Action<bool> nm;
-    static System.Action<bool> nn;
     public void reportScore(int score)		//report score on of the leader boards
     {
         if (Social.localUser.authenticated) {
