@@ -1,6 +1,6 @@
 using UnityEngine;
 /// <summary>
-/// One pooled missile. gameManager reuses it once it has exploded or is off screen.
+/// One pooled missile. missileManager reuses it once it has exploded or is off screen.
 /// </summary>
 public class Missile : MonoBehaviour
 {

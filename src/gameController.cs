@@ -103,7 +103,7 @@ public class gameController : MonoBehaviour
             isTutorialOn = true;
             Time.timeScale = 0;
         }
-        // First missile delay is 5 real seconds; gameManager takes 0.05 off per tick while it is
+        // First missile delay is 5 real seconds; missileManager takes 0.05 off per tick while it is
         // above 1, so it gets near 1 second after about 80 ticks.
         instantiateTimer = 5;
         cloudIndex = 0;
@@ -125,7 +125,7 @@ public class gameController : MonoBehaviour
         }
         cloudPoints = GameObject.FindGameObjectWithTag("cloudpoints").transform;
         // 30 missiles are pooled up front from random prefabs and marked destroyed with child 0
-        // hidden, so gameManager treats each as free. They are reused in turn and never
+        // hidden, so missileManager treats each as free. They are reused in turn and never
         // instantiated again.
         for (int i = 0; i < 30; i++)
         {
@@ -151,7 +151,7 @@ public class gameController : MonoBehaviour
         }       // creating the array of power ups and instantiating them at the start of the game 
         // Each manager starts itself again at its end, so one call keeps it looping until this
         // object is destroyed with the scene.
-        StartCoroutine(gameManager());
+        StartCoroutine(missileManager());
         StartCoroutine(rockManager());
         StartCoroutine(powerUpsManager());
         StartCoroutine(cloudsManager());        // calling coroutines for controlling instantiation of objects
@@ -223,7 +223,7 @@ public class gameController : MonoBehaviour
     /// it is only shown again if off screen. The realtime wait keeps the spawn rate unchanged by
     /// pause and slow motion.
     /// </summary>
-    IEnumerator gameManager() 
+    IEnumerator missileManager() 
     {
         int startFromPoint = Random.Range(0, boatMissiles.Count);
         m = missileArray[missileIndex].GetComponent<Missile>();
@@ -247,7 +247,7 @@ public class gameController : MonoBehaviour
             instantiateTimer -= 0.05f;
         }       // if timer is greater that 1 then setting the timer 
         yield return new WaitForSecondsRealtime(instantiateTimer);
-        StartCoroutine(gameManager());
+        StartCoroutine(missileManager());
     }       // used for handling the instantiation of missles u
     /// <summary>
     /// Every 2 scaled seconds the next of the 8 rocks is moved to a random point if off screen;
