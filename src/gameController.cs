@@ -113,10 +113,10 @@ public class gameController : MonoBehaviour
         missileIndex = 0;
         // Children of "points" are the rock spawn points. Children 1 to 4 of "boat" are the
         // missile and power-up spawn points, so the boat needs at least five children.
-        GameObject cloudPoints1 = GameObject.FindGameObjectWithTag("points");
-        for (int i = 0; i < cloudPoints1.transform.childCount; i++)
+        GameObject rockPoints = GameObject.FindGameObjectWithTag("points");
+        for (int i = 0; i < rockPoints.transform.childCount; i++)
         {
-            points.Add(cloudPoints1.transform.GetChild(i).transform);
+            points.Add(rockPoints.transform.GetChild(i).transform);
         }                       //creating the points where the objects have to be instantiated and setting the points for clouds  
         GameObject boat = GameObject.FindGameObjectWithTag("boat");
         for (int i = 1; i <= 4; i++)
