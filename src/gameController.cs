@@ -60,12 +60,12 @@ public class gameController : MonoBehaviour
 
 
     bool isLocked;
-    rocks r;
-    rocks r1;
-    rocks r2;
+    rocks currentRock;
+    rocks currentPowerUp;
+    rocks currentCloud;
 
     GameObject popUp;
-    Missile m;
+    Missile currentMissile;
     public static bool isGameOver;          //variables for handling game over situation
     bool isTutorialOn;
 
@@ -131,8 +131,8 @@ public class gameController : MonoBehaviour
         {
             int startIndex = Random.Range(0, missile.Count);
             GameObject temp = Instantiate(missile[startIndex], transform.position, transform.rotation);
-            m = temp.GetComponent<Missile>();
-            m.isDestroyed = true;
+            currentMissile = temp.GetComponent<Missile>();
+            currentMissile.isDestroyed = true;
             missileArray.Add(temp);
             missileArray[i].transform.GetChild(0).gameObject.SetActive(false);
         }       //creating the array of missiles and instantiating them at the start of the game
@@ -226,15 +226,15 @@ public class gameController : MonoBehaviour
     IEnumerator missileManager() 
     {
         int startFromPoint = Random.Range(0, boatMissiles.Count);
-        m = missileArray[missileIndex].GetComponent<Missile>();
-        if (m.isOnscreen == false || m.isDestroyed == true || missileArray[missileIndex].transform.GetChild(0).gameObject.activeInHierarchy == false)
+        currentMissile = missileArray[missileIndex].GetComponent<Missile>();
+        if (currentMissile.isOnscreen == false || currentMissile.isDestroyed == true || missileArray[missileIndex].transform.GetChild(0).gameObject.activeInHierarchy == false)
         {
             missileArray[missileIndex].transform.position = boatMissiles[startFromPoint].position;
-            if (m.isOnscreen == false)
+            if (currentMissile.isOnscreen == false)
             {
                 missileArray[missileIndex].transform.GetChild(0).gameObject.SetActive(true);
-                m.isDestroyed = false;
-                m.shouldDisable = false;
+                currentMissile.isDestroyed = false;
+                currentMissile.shouldDisable = false;
             }
         }       //if missiles is can be instantiated    //setting the position of missiles to boats point
         missileIndex++; 
@@ -257,13 +257,13 @@ public class gameController : MonoBehaviour
     IEnumerator rockManager()
     {
         int point = Random.Range(0, points.Count);
-        r = actualRocks[rockIndex].GetComponent<rocks>();
-        if (r.isOnscreen == false)
+        currentRock = actualRocks[rockIndex].GetComponent<rocks>();
+        if (currentRock.isOnscreen == false)
         {
             actualRocks[rockIndex].transform.GetChild(0).gameObject.SetActive(false);
             actualRocks[rockIndex].transform.position = points[point].position;
         }     //if rock is destroyed for some reason then sitting the rock to its point  
-        if (r.isOnscreen == false)
+        if (currentRock.isOnscreen == false)
         {
             actualRocks[rockIndex].transform.GetChild(0).gameObject.SetActive(true);
         }       //if rock is at its position then activate it 
@@ -282,13 +282,13 @@ public class gameController : MonoBehaviour
         IEnumerator powerUpsManager()   
         {
             int point = Random.Range(0, boatMissiles.Count);
-            r1 = powerUpsArray[powerUpsIndex].GetComponent<rocks>();
-            if (r1.isOnscreen == false)
+            currentPowerUp = powerUpsArray[powerUpsIndex].GetComponent<rocks>();
+            if (currentPowerUp.isOnscreen == false)
             {
                 powerUpsArray[powerUpsIndex].transform.GetChild(0).gameObject.SetActive(false);
                 powerUpsArray[powerUpsIndex].transform.position = boatMissiles[point].position;
             }
-            if (r1.isOnscreen == false)     //if power ups is destroyed then setting up the position of the power up and activate it if its at its 
+            if (currentPowerUp.isOnscreen == false)     //if power ups is destroyed then setting up the position of the power up and activate it if its at its 
             {                               // position
                 powerUpsArray[powerUpsIndex].transform.GetChild(0).gameObject.SetActive(true);
             }
@@ -307,8 +307,8 @@ public class gameController : MonoBehaviour
     IEnumerator cloudsManager() 
     {
         int point = Random.Range(0, cloudPoints.childCount);
-        r2 = clouds[cloudIndex].GetComponent<rocks>();
-        if (r2.isOnscreen == false)
+        currentCloud = clouds[cloudIndex].GetComponent<rocks>();
+        if (currentCloud.isOnscreen == false)
         {
             clouds[cloudIndex].transform.position = (cloudPoints.GetChild(point).transform.position);
         }       //handling the instantiation of clouds
