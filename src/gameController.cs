@@ -139,15 +139,13 @@ public class gameController : MonoBehaviour
         for (int i = 0; i < 8; i++)
         {
             int rocksIndex = Random.Range(0, rocks.Count);
-            GameObject temp = Instantiate(rocks[rocksIndex], transform.position, transform.rotation);
-            actualRocks.Add(temp);
+            actualRocks.Add(Instantiate(rocks[rocksIndex], transform.position, transform.rotation));
         }       // creating the  array of rocks and instantiating them at the start of the game
         // One instance per power-up prefab, so powerUpsArray.Count equals powerUps.Count, which
         // powerUpsManager uses for its wraparound.
         for (int i = 0; i < powerUps.Count; i++)
         {
-        GameObject temp =   Instantiate(powerUps[i], transform.position, transform.rotation);
-            powerUpsArray.Add(temp);
+            powerUpsArray.Add(Instantiate(powerUps[i], transform.position, transform.rotation));
         }       // creating the array of power ups and instantiating them at the start of the game 
         // Each manager starts itself again at its end, so one call keeps it looping until this
         // object is destroyed with the scene.

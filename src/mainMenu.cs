@@ -22,7 +22,6 @@ public class mainMenu : MonoBehaviour
     GameObject playButton;
     Image sprite;
 
-    boatManager b;          
     [SerializeField]
     Text bestScore;
     [SerializeField]
@@ -66,8 +65,7 @@ public class mainMenu : MonoBehaviour
             PlayerPrefs.SetInt("isFirstTime",1);
             for(int i = 0; i < (boats.transform.childCount - 1); i++)
             {
-                 b = new boatManager(false);     // sending the data to the memory using save data class
-                saveData.values.Add(b);
+                saveData.values.Add(new boatManager(false));     // sending the data to the memory using save data class
             }       //setting the boatmanager for each  boat for buy and bought options 
             saveData.Save();
             saveData.c.setCoins(0);     //save them wheather its showing or not 
